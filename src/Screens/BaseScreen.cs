@@ -202,9 +202,9 @@ namespace ZenveLin.Android.Screens
 			Toast toast = new Toast(activity);
 			LayoutInflater inflater = this.LayoutInflater;
 
-			toast.View = inflater.Inflate(Resource.Layout.CustomToast, (ViewGroup)FindViewById(Resource.Id.ToastLayoutRoot));
-			toast.View.FindViewById<TextView>(Resource.Id.ToastText).SetText(message, TextView.BufferType.Normal);
-			toast.View.FindViewById<ImageView>(Resource.Id.Sign).SetImageResource(error ? Resource.Drawable.ErrorSign : Resource.Drawable.OkSign);
+			toast.View = inflater.Inflate(Resource.Layout.CustomToast, (ViewGroup)FindViewById(Resource.Id.toast_layout_root));
+			toast.View.FindViewById<TextView>(Resource.Id.toast_text).SetText(message, TextView.BufferType.Normal);
+			toast.View.FindViewById<ImageView>(Resource.Id.toast_Image).SetImageResource(error ? Resource.Drawable.ErrorSign : Resource.Drawable.OkSign);
 			toast.SetGravity(GravityFlags.Top | GravityFlags.FillHorizontal, 0, 0);
 			toast.Duration = ToastLength.Long;
 			toast.Show();
@@ -352,7 +352,7 @@ namespace ZenveLin.Android.Screens
 					{
 						// The help text depends on whether the activation code field still shows
 						// its default text.
-						if(FindViewById<TextView>(Resource.Id.ActivationCode).Text == this.Resources.GetText(Resource.String.ActivationCode))
+						if(FindViewById<TextView>(Resource.Id.Textview_Activationcode).Text == this.Resources.GetText(Resource.String.ActivationCode))
 							help = this.Resources.GetText(Resource.String.ActivateText);
 						else
 							help = this.Resources.GetText(Resource.String.ActivateTest2);

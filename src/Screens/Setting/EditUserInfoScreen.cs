@@ -163,7 +163,7 @@ namespace ZenveLin.Android.Screens.Setting
 
 				// On success this opens the user info screen again, so it shows the updated
 				// values.
-				Intent settingsIntent = new Intent(this, typeof(ZenveLin.Android.Screens.UserInfoScreen));
+				Intent settingsIntent = new Intent(this, typeof(ZenveLin.Android.Screens.Setting.UserInfoScreen));
 				base.StartActivity(settingsIntent);
 			}else{
 				ShowToast(result.ErrorMessage, true, this);	
