@@ -1,6 +1,7 @@
 using System;
 using Android.App;
 using Android.OS;
+using Bundle = Android.OS.Bundle;
 using Android.Widget;
 using Android.Content;
 using Android.Util;

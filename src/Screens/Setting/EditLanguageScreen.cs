@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.OS;
+using Bundle = Android.OS.Bundle;
 using Android.Views;
 using Android.Widget;
 using Android.Content;

@@ -7,6 +7,7 @@ using Android.Content.PM;
 using Android.Net;
 using Android.Locations;
 using Android.OS;
+using Bundle = Android.OS.Bundle;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;

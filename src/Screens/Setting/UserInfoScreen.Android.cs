@@ -6,6 +6,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
+using Bundle = Android.OS.Bundle;
 using Android.Views;
 using Android.Widget;
 using System.Collections.Generic;
