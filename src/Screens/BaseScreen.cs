@@ -351,7 +351,7 @@ namespace ZenveLin.Android.Screens
 					}
 					else if (current=="ActivateScreen")
 					{
-						// The help text depends on whether the activation code field still shows
+						// The help text depends on whether the activation code label still shows
 						// its default text.
 						if(FindViewById<TextView>(Resource.Id.Textview_Activationcode).Text == this.Resources.GetText(Resource.String.ActivationCode))
 							help = this.Resources.GetText(Resource.String.ActivateText);
