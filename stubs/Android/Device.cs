@@ -487,7 +487,8 @@ namespace Android
             if (view is ListView list && list.Adapter != null)
                 for (int i = 0; i < list.Adapter.Count; i++)
                     screen.Append(indent).Append("  ").Append(i).Append(": ")
-                        .Append(string.Join(" | ", Views(list.Adapter.GetView(i, null, list)).OfType<TextView>().Select(t => Escape(t.Text))))
+                        .Append(string.Join(" | ", Views(list.Adapter.GetView(i, null, list)).Where(v => v is TextView || (v as ImageView)?.image != null)
+                            .Select(v => v is TextView t ? Escape(t.Text) : "[" + ((ImageView)v).image + "]")))
                         .AppendLine(list.Adapter.IsEnabled(i) ? "" : " (disabled)");
             if (view is Spinner spinner && spinner.Adapter != null)
                 for (int i = 0; i < spinner.Adapter.Count; i++)
