@@ -46,9 +46,9 @@ namespace ZenveLin.Android.Screens.Reload
 			WebUsage history = UsageManager.GetHistoryRecord(Convert.ToInt32(intent));
 			
 			string trafficType = history.TrafficType.ToString();
-			// VOICE traffic is shown with the label "Data". Every other type uses its enum name in
+			// tData traffic is shown with the label "Data". Every other type uses its enum name in
 			// upper case.
-			if(history.TrafficType == TrafficType.VOICE) trafficType = "Data";
+			if(history.TrafficType == TrafficType.tData) trafficType = "Data";
 			
 			detaillist = new List<Contact>();
 			
