@@ -120,7 +120,7 @@ namespace ZenveLin.Android.Screens
                             }
                         }
                     }
-                    else
+                    else if (selectedValue != Resources.GetText(Resource.String.reloadAmountDefault))
                     {
                         value = Convert.ToInt32(selectedValue);
                     }
