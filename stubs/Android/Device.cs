@@ -72,9 +72,15 @@ namespace Android
         public string Execute(string commandLine)
         {
             ui = Thread.CurrentThread;
+            bool answered = false;
             while (queue.TryTake(out Action pending))
+            {
                 pending();
-            string wrong = Run(commandLine.Trim('\r', '\n'));
+                answered = true;
+            }
+            // An answer that came in since the last command is what `wait` waits for.
+            string line = commandLine.Trim('\r', '\n');
+            string wrong = answered && line == "wait" ? null : Run(line);
             return wrong ?? Screen();
         }
 

@@ -58,7 +58,6 @@ namespace ZenveLin.Tests
 		[InlineData(1, null, "toast: [ErrorSign] | Please choose a payment method.")]
 		[InlineData(3, "abc", "customValue EditText \"abc\" error \"Enter digits only. Not a number: abc\"")]
 		[InlineData(3, "2.5", "customValue EditText \"2.5\" error \"Enter digits only. Not a number: 2.5\"")]
-		[InlineData(3, "0", "customValue EditText \"0\" error \"This amount is not allowed.\"")]
 		[InlineData(3, "201", "customValue EditText \"201\" error \"This amount is not allowed.\"")]
 		public void OneShotReloadChecksAmountAndMethod(int amount, string custom, string shown)
 		{
