@@ -451,6 +451,8 @@ namespace Android
                 if (shown.Title != null)
                     screen.Append(" \"").Append(Escape(shown.Title)).Append('"');
                 screen.AppendLine(" ==");
+                if (top.tabHost != null)
+                    screen.AppendLine("tabs TabWidget \"" + string.Join(" | ", top.tabHost.tabs.Select(t => Escape(t.label))) + "\"");
                 Print(screen, top.content, "");
                 if (shown != top)
                     Print(screen, shown.content, "");

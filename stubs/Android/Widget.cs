@@ -349,12 +349,13 @@ namespace Android.Widget
         {
             internal Intent intent;
             internal Activity activity;
+            internal string label;
 
             internal TabSpec(string tag) { Tag = tag; }
 
             public string Tag { get; }
 
-            public TabSpec SetIndicator(string label, Drawable icon) => this;
+            public TabSpec SetIndicator(string label, Drawable icon) { this.label = label; return this; }
 
             public TabSpec SetContent(Intent intent)
             {
