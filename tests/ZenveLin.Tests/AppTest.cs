@@ -7,22 +7,37 @@ using ZenveLin.Stubs;
 namespace ZenveLin.Tests
 {
 	/// <summary>
-	/// Drives the app through the Device as the phone does, against the service stand-in hosted in
-	/// process with AppData.json, with HOME in a fresh temporary folder.
+	/// The service stand-in hosted in process with AppData.json, with HOME in a fresh temporary folder
+	/// and no cookies.
 	/// </summary>
-	public abstract class AppTest : IDisposable
+	public abstract class ServiceTest : IDisposable
 	{
 		protected readonly ServiceStandIn Service;
-		protected readonly Device Phone;
 		private readonly string home = Path.Combine(Path.GetTempPath(), "zenvelin-" + Guid.NewGuid().ToString("N"));
 
-		protected AppTest()
+		protected ServiceTest()
 		{
 			Directory.CreateDirectory(home);
 			Environment.SetEnvironmentVariable("HOME", home);
 			Service = ServiceStandIn.Start(Path.Combine(AppContext.BaseDirectory, "AppData.json"));
 			Environment.SetEnvironmentVariable("ZENVELIN_SERVICE_URL", Service.ServiceUrl);
 			CookieManager.collection = null;
+		}
+
+		public void Dispose()
+		{
+			Service.Dispose();
+			Directory.Delete(home, true);
+		}
+	}
+
+	/// <summary>Drives the app through the Device as the phone does, launched on the login screen.</summary>
+	public abstract class AppTest : ServiceTest
+	{
+		protected readonly Device Phone;
+
+		protected AppTest()
+		{
 			Phone = new Device(typeof(ZenveLin.Android.ZenveLinAndroid).Assembly);
 			Phone.Launch();
 		}
@@ -39,12 +54,6 @@ namespace ZenveLin.Tests
 		protected string Login(string username = "ann", string password = "secret1")
 		{
 			return Do("type Username " + username, "type Password " + password, "tap Button_Login");
-		}
-
-		public void Dispose()
-		{
-			Service.Dispose();
-			Directory.Delete(home, true);
 		}
 	}
 }

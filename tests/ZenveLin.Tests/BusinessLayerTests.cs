@@ -1,35 +1,15 @@
 using System;
-using System.IO;
 using MWC.DAL;
 using Xunit;
 using ZenveLin.Business.AdministrationService;
 using ZenveLin.Business.BL;
 using ZenveLin.Business.Managers;
-using ZenveLin.Stubs;
 
 namespace ZenveLin.Tests
 {
-	/// <summary>The business layer's own rules, against the service stand-in hosted in process with BusinessData.json.</summary>
-	public class BusinessLayerTests : IDisposable
+	/// <summary>The business layer's own rules, against the service stand-in hosted in process with AppData.json.</summary>
+	public class BusinessLayerTests : ServiceTest
 	{
-		private readonly ServiceStandIn service;
-		private readonly string home = Path.Combine(Path.GetTempPath(), "zenvelin-" + Guid.NewGuid().ToString("N"));
-
-		public BusinessLayerTests()
-		{
-			Directory.CreateDirectory(home);
-			Environment.SetEnvironmentVariable("HOME", home);
-			service = ServiceStandIn.Start(Path.Combine(AppContext.BaseDirectory, "BusinessData.json"));
-			Environment.SetEnvironmentVariable("ZENVELIN_SERVICE_URL", service.ServiceUrl);
-			CookieManager.collection = null;
-		}
-
-		public void Dispose()
-		{
-			service.Dispose();
-			Directory.Delete(home, true);
-		}
-
 		private static AccountInformation Stored()
 		{
 			return DataManager.GetAccount(CookieManager.GetCookieValue("userId"));
@@ -85,7 +65,7 @@ namespace ZenveLin.Tests
 			AccountManager.Login("ann", "secret1");
 			RegisterUserToLiquixWithPaymentDetailsResponse registration = ReloadManager.RegisterUserToLiquix("1", "12345");
 			string orderId = registration.RedirectUrl.Substring(registration.RedirectUrl.IndexOf("orderId=") + 8);
-			service.State.CompleteRegistration(int.Parse(orderId));
+			Service.State.CompleteRegistration(int.Parse(orderId));
 			Assert.Equal(0, ReloadManager.UpdateRegisterOrder(orderId).ErrorCode);
 			AccountManager.UpdateUserLiquixInfo();
 			Assert.True(Stored().DeviceAdded);
