@@ -8,7 +8,7 @@ namespace ZenveLin.Tests
 {
 	/// <summary>
 	/// The service stand-in hosted in process with AppData.json, with HOME in a fresh temporary folder
-	/// and no cookies.
+	/// and no cookies; dates and numbers formatted as on a phone set to the invariant culture.
 	/// </summary>
 	public abstract class ServiceTest : IDisposable
 	{
@@ -17,6 +17,7 @@ namespace ZenveLin.Tests
 
 		protected ServiceTest()
 		{
+			System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 			Directory.CreateDirectory(home);
 			Environment.SetEnvironmentVariable("HOME", home);
 			Service = ServiceStandIn.Start(Path.Combine(AppContext.BaseDirectory, "AppData.json"));
