@@ -70,6 +70,8 @@ namespace ZenveLin.Android.Screens
             if (result.ErrorCode == 0)
             {
                 bool activated = DataManager.GetAccount(CookieManager.GetCookieValue("userId")).IsActivated;
+                // The account is stored now: its language applies before the tab bar reads its labels.
+                SetLanguage();
                 var intent = new Intent(this, activated ? typeof(TabBar) : typeof(ActivateScreen));
                 this.StartActivity(intent);
             }

@@ -187,7 +187,7 @@ namespace ZenveLin.Tests
 		public void TurnKeepsTheLanguageAndRestoreGoesToLogin()
 		{
 			Service.State.Accounts[0].LanguageId = 3;
-			Login();
+			Assert.Contains("tabs TabWidget \"Tegoed | Bundels | Verbruik | Opladen | Instellingen\"", Login());
 			Assert.Contains("Hier vind je hoe je onze klantendienst bereikt", Do("tab settings", "item settings_listview 4", "rotate", "tap HelpButton"));
 			Assert.StartsWith("== Screens.LoginScreen ==", Do("back", "restore"));
 			Assert.StartsWith("== Screens.Setting.HelpScreen ==", Do("back"));
