@@ -138,12 +138,22 @@ namespace ZenveLin.Android.Screens
             new System.Threading.Thread(new System.Threading.ThreadStart(delegate
             {
                 // The service list is re-fetched and sorted by recurrence so that index position
-                // picks the same entry as the displayed list; a shorter list throws here.
-                WebAvailableBundle bundle = BundleManager.GetNewServiceBundles().OrderBy(x => x.BundleRecurrence).ToArray()[position];
-                Response result = ReloadManager.AssignBundle(bundle.Id);
+                // picks the same entry as the displayed list; a shorter list, like a failed call,
+                // comes back as an error answer.
+                WebAvailableBundle bundle = null;
+                Response result;
+                try
+                {
+                    bundle = BundleManager.GetNewServiceBundles().OrderBy(x => x.BundleRecurrence).ToArray()[position];
+                    result = ReloadManager.AssignBundle(bundle.Id);
+                }
+                catch (Exception e) when (e is ServiceException || e is IndexOutOfRangeException)
+                {
+                    result = new Response { ErrorCode = -1, ErrorMessage = e.Message };
+                }
                 // Description is captured here so the success message names the bundle that was
                 // actually booked.
-                RunOnUiThread(() => Success(result, position, bundle.Description));
+                RunOnUiThread(() => Success(result, position, bundle?.Description));
             })).Start();
         }
 
@@ -236,7 +246,15 @@ namespace ZenveLin.Android.Screens
             {
                 // Same index mapping as RunThread: the re-fetched service list must be sorted
                 // identically for the id to match the tapped row.
-                Response result =  ReloadManager.TerminateBundle(BundleManager.GetNewServiceBundles().OrderBy(x => x.BundleRecurrence).ToArray()[position].Id);
+                Response result;
+                try
+                {
+                    result =  ReloadManager.TerminateBundle(BundleManager.GetNewServiceBundles().OrderBy(x => x.BundleRecurrence).ToArray()[position].Id);
+                }
+                catch (Exception e) when (e is ServiceException || e is IndexOutOfRangeException)
+                {
+                    result = new Response { ErrorCode = -1, ErrorMessage = e.Message };
+                }
                 RunOnUiThread(() => SuccessTerminate(result, position));
             })).Start();
         }

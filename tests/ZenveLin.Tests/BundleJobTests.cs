@@ -38,6 +38,19 @@ namespace ZenveLin.Tests
 		}
 
 		[Fact]
+		public void BookingOrEndingFailsWithAnErrorWhenTheListShrankOrTheServiceIsGone()
+		{
+			Login();
+			Do(Tab);
+			Service.State.Catalogue.RemoveAt(1);
+			string screen = Do("item bundleListView 1", Buy, Ok);
+			Assert.Contains("toast: [error] | ", screen);
+			Assert.DoesNotContain("progress:", screen);
+			Environment.SetEnvironmentVariable("ZENVELIN_SERVICE_URL", Service.ServiceUrl + "x");
+			Assert.EndsWith("toast: [error] | The service could not be reached.", Do("item bundleListView 0", End, Ok));
+		}
+
+		[Fact]
 		public void BothBundleListsSortByRecurrenceKeepingTheServiceOrder()
 		{
 			WebBundle W(int id, string name, BundleRecurrence r) => new WebBundle { Id = id, Name = name, BundleRecurrence = r };
