@@ -268,7 +268,7 @@ namespace ZenveLin.Android.Screens
                 else if (value.ToLower() != Resources.GetText(Resource.String.insertValueLabel).ToLower())
                 {
                     customValue.Error = null;
-                    paymentValue = Convert.ToInt32(reloadValue.SelectedItem.ToString()) * 100;
+                    paymentValue = Convert.ToInt32(Convert.ToDecimal(reloadValue.SelectedItem.ToString()) * 100);
                 }
                 else
                 {

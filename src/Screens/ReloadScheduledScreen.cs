@@ -62,7 +62,7 @@ namespace ZenveLin.Android.Screens
                     String frequency = reloadFrequentie.SelectedItem.ToString();
                     var pin = FindViewById<EditText>(Resource.Id.pinScheduled);
                     string selectedValue = reloadValue.SelectedItem.ToString();
-                    int value = 0;
+                    decimal value = 0;
                     ValidationResult notEmptyResult = Validation.NotEmptyCheck(pin.Text.ToString(), this);
                     ValidationResult isNumericResult = Validation.IsNumericCheck(pin.Text.ToString(), this);
                     ValidationResult pinLengthResult = Validation.CheckPinLength(pin.Text.ToString(), this);
@@ -122,7 +122,7 @@ namespace ZenveLin.Android.Screens
                     }
                     else if (selectedValue != Resources.GetText(Resource.String.reloadAmountDefault))
                     {
-                        value = Convert.ToInt32(selectedValue);
+                        value = Convert.ToDecimal(selectedValue);
                     }
 
                     // Both error fields act as the validation result, and saving happens only when

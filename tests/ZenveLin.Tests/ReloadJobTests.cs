@@ -173,6 +173,19 @@ namespace ZenveLin.Tests
 			Has(Do("back", "item reloadListView 2"), "2: 25 (selected)", "2: Monthly (selected)", "14: 15 (selected)");
 		}
 
+		[Fact]
+		public void ListedAmountsWithCentsAreScheduledAndPaidInCents()
+		{
+			Service.State.TopUpAmounts = new[] { 10.00m, 12.50m };
+			Login();
+			Card();
+			Do("item reloadListView 2", "select reloadValueScheduled 2", "select reloadFrequentieScheduled 1", "type pinScheduled 12345", "tap saveScheduled");
+			Assert.Equal(1250, Ann.ReloadAmountInCents);
+			Service.State.PayOrder(2);
+			Do("back", "item reloadListView 0", "select reloadType 0", "select reloadValue 2", "tap 1", "tap submitOrder");
+			Has(Do(Back("UpdateOrder", 2)), "toast: [okay] | Your top-up of € 12.50 is received.");
+		}
+
 		[Theory]
 		[InlineData(0, "1")]
 		[InlineData(1, "2")]
