@@ -208,6 +208,7 @@ namespace ZenveLin.Tests
 			Assert.Null(DataManager.GetAccount());
 			Assert.Equal("", CookieManager.GetCookieValue("userId"));
 			Assert.Equal("", CookieManager.GetCookieValue("bannerClosed"));
+			Assert.Equal("== the app is closed ==", Do("back"));
 		}
 	}
 }

@@ -78,6 +78,9 @@ namespace ZenveLin.Android.Screens.Setting
                         else if(index == 6)
                         {
                             Intent intent = new Intent(this, typeof(LoginScreen));
+                            // ClearTop closes the screens above the login screen, so back can't
+                            // reach a screen that reads the deleted account.
+                            intent.AddFlags(ActivityFlags.ClearTop);
                             // The account is deleted before the cookies are cleared, because its
                             // id is read from the "userId" cookie; swapping these two lines would
                             // look up the id after the cookie collection is gone.
