@@ -47,6 +47,10 @@ namespace ZenveLin.Android.Screens
         /// picked, and OnResume and switching to PIN both reset it.
         /// </summary>
         protected static string selectedPaymentMethod;
+        /// <summary>
+        /// The methods loaded for the card images; submit looks the chosen name up here.
+        /// </summary>
+        protected List<PaymentMethod> paymentMethods = new List<PaymentMethod>();
 
         /// <summary>
         /// Watches the payment page for its redirect to an UpdateOrder URL. That redirect finishes
@@ -78,27 +82,33 @@ namespace ZenveLin.Android.Screens
                     layout.Visibility = ViewStates.Gone;
                     formLayout.Visibility = ViewStates.Visible;
 
-                    // Runs on the WebView callback thread, so the UI waits here until the order
-                    // status call returns.
-                    LiquixOrderStatusResponse orderResult = ReloadManager.UpdateOrder(orderId);
-                    customProgress.Hide();
-                    string message = orderResult.ErrorMessage;
-                    // On ErrorCode 0 the user is sent to TabBar; the toast below is shown either
-                    // way, with the ok or fail icon.
-                    if (orderResult.ErrorCode == 0)
+                    // The order status call runs on a worker thread while the progress dialog
+                    // shows; its answer is handled back on the UI thread.
+                    new Thread(() =>
                     {
-                        Intent intent = new Intent(context, typeof(TabBar));
-                        context.StartActivity(intent);
-                    }
+                        LiquixOrderStatusResponse orderResult = ReloadManager.UpdateOrder(orderId);
+                        ((Activity)context).RunOnUiThread(() =>
+                        {
+                            customProgress.Hide();
+                            string message = orderResult.ErrorMessage;
+                            // On ErrorCode 0 the user is sent to TabBar; the toast below is shown either
+                            // way, with the ok or fail icon.
+                            if (orderResult.ErrorCode == 0)
+                            {
+                                Intent intent = new Intent(context, typeof(TabBar));
+                                context.StartActivity(intent);
+                            }
 
-                    Toast messageToast = new Toast(context);
-                    LayoutInflater inflater = LayoutInflater.From(context);
-                    messageToast.View = inflater.Inflate(Resource.Layout.MessageToast, null);
-                    messageToast.View.FindViewById<TextView>(Resource.Id.ToastMessage).SetText(message, TextView.BufferType.Normal);
-                    messageToast.View.FindViewById<ImageView>(Resource.Id.iconMessageToast).SetImageResource((orderResult.ErrorCode == 0) ? Resource.Drawable.okay : Resource.Drawable.fail);
-                    messageToast.SetGravity(GravityFlags.Top | GravityFlags.FillHorizontal, 0, 0);
-                    messageToast.Duration = ToastLength.Long;
-                    messageToast.Show();
+                            Toast messageToast = new Toast(context);
+                            LayoutInflater inflater = LayoutInflater.From(context);
+                            messageToast.View = inflater.Inflate(Resource.Layout.MessageToast, null);
+                            messageToast.View.FindViewById<TextView>(Resource.Id.ToastMessage).SetText(message, TextView.BufferType.Normal);
+                            messageToast.View.FindViewById<ImageView>(Resource.Id.iconMessageToast).SetImageResource((orderResult.ErrorCode == 0) ? Resource.Drawable.okay : Resource.Drawable.fail);
+                            messageToast.SetGravity(GravityFlags.Top | GravityFlags.FillHorizontal, 0, 0);
+                            messageToast.Duration = ToastLength.Long;
+                            messageToast.Show();
+                        });
+                    }).Start();
                 }
                 else
                 {
@@ -201,7 +211,6 @@ namespace ZenveLin.Android.Screens
 
                 // Looks the chosen method name up to get its id. With no match, or on PIN top-up,
                 // paymentMethodId stays 0.
-                List<PaymentMethod> paymentMethods = ReloadManager.GetPaymentMethods(false);
                 int paymentMethodId = 0;
                 EditText pinBox = FindViewById<EditText>(Resource.Id.pinTextBox);
                 foreach (PaymentMethod paymentMethod in paymentMethods)
@@ -419,6 +428,7 @@ namespace ZenveLin.Android.Screens
             LinearLayout methodLayout = FindViewById<LinearLayout>(Resource.Id.methodLayout);
             if (payMethods != null)
             {
+                paymentMethods = payMethods;
                 foreach (PaymentMethod payMethod in payMethods)
                 {
                     var imageView = new ImageView(this);

@@ -42,9 +42,10 @@ namespace ZenveLin.Android.Screens
         protected decimal[] Products;
         /// <summary>
         /// The selection is stored as a payment method name, not an id. On submit it is mapped back
-        /// to an id by matching against a fresh list from ReloadManager.
+        /// to an id by matching against paymentMethods, the list loaded for the method images.
         /// </summary>
         protected static string selectedPaymentMethod;
+        protected List<PaymentMethod> paymentMethods = new List<PaymentMethod>();
 
         #endregion
 
@@ -98,7 +99,7 @@ namespace ZenveLin.Android.Screens
             submitOrder.Click += delegate
             {
                 //Check methods
-                List<PaymentMethod> payMethods = ReloadManager.GetPaymentMethods(true);
+                List<PaymentMethod> payMethods = paymentMethods;
                 // If no name matches, the id stays 0. The NotEmptyCheck below only rejects an
                 // empty name, not one that fails to match.
                 int paymentMethodId = 0;
@@ -248,6 +249,7 @@ namespace ZenveLin.Android.Screens
 
             if (payMethods != null)
             {
+                paymentMethods = payMethods;
                 foreach (PaymentMethod payMethod in payMethods)
                 {
                     ImageView imageView = new ImageView(this);
@@ -378,37 +380,48 @@ namespace ZenveLin.Android.Screens
                     }
                     layout.Visibility = ViewStates.Gone;
                     formLayout.Visibility = ViewStates.Visible;
-                    
-                    //If the order was updated successfully
-                                          
-                    Response response = ReloadManager.UpdateRegisterOrder(orderId);
-                    string toastMessage = response.ErrorMessage;
 
-                    if (response.ErrorCode == 0)
+                    // The service calls run on a worker thread under the progress bar; the answer
+                    // is shown back on the UI thread.
+                    BaseScreen screen = (BaseScreen)context;
+                    screen.ShowProgressBar(screen);
+                    new Thread(() =>
                     {
-                        //Open the Reload tab
-                        Intent intent = new Intent(context, typeof(TabBar));
-                        // On success the server's ErrorMessage is replaced by the local completion
-                        // text. On failure the server text is shown as it is.
-                        toastMessage = context.Resources.GetText(Resource.String.reloadRegisterTabHasbeenFinished);
-                        intent.PutExtra("tabName", "reload");
+                        //If the order was updated successfully
+                                          
+                        Response response = ReloadManager.UpdateRegisterOrder(orderId);
                         // The stored account info is refreshed before the tab screen starts, so
                         // the top-up tab can read the new registration state.
-                        AccountManager.UpdateUserLiquixInfo();
-                        context.StartActivity(intent);
-                    }
+                        if (response.ErrorCode == 0)
+                            AccountManager.UpdateUserLiquixInfo();
+                        screen.RunOnUiThread(() =>
+                        {
+                            string toastMessage = response.ErrorMessage;
+
+                            if (response.ErrorCode == 0)
+                            {
+                                //Open the Reload tab
+                                Intent intent = new Intent(context, typeof(TabBar));
+                                // On success the server's ErrorMessage is replaced by the local completion
+                                // text. On failure the server text is shown as it is.
+                                toastMessage = context.Resources.GetText(Resource.String.reloadRegisterTabHasbeenFinished);
+                                intent.PutExtra("tabName", "reload");
+                                context.StartActivity(intent);
+                            }
                    
-                    Toast toast = new Toast(context);
+                            Toast toast = new Toast(context);
 
-                    LayoutInflater inflater = LayoutInflater.From(context);
+                            LayoutInflater inflater = LayoutInflater.From(context);
 
-                    toast.View = inflater.Inflate(Resource.Layout.CustomToastLayout, null);
-                    toast.View.FindViewById<TextView>(Resource.Id.toast_text).SetText(toastMessage, TextView.BufferType.Normal);                      
-                    toast.View.FindViewById<ImageView>(Resource.Id.toast_image).SetImageResource(response.ErrorCode == 0 ? Resource.Drawable.CheckMark : Resource.Drawable.Alert);
-                    toast.SetGravity(GravityFlags.Top | GravityFlags.FillHorizontal, 0, 0);
-                    toast.Duration = ToastLength.Long;
-                    toast.Show();
-                    
+                            toast.View = inflater.Inflate(Resource.Layout.CustomToastLayout, null);
+                            toast.View.FindViewById<TextView>(Resource.Id.toast_text).SetText(toastMessage, TextView.BufferType.Normal);                      
+                            toast.View.FindViewById<ImageView>(Resource.Id.toast_image).SetImageResource(response.ErrorCode == 0 ? Resource.Drawable.CheckMark : Resource.Drawable.Alert);
+                            toast.SetGravity(GravityFlags.Top | GravityFlags.FillHorizontal, 0, 0);
+                            toast.Duration = ToastLength.Long;
+                            toast.Show();
+                            screen.progress.Hide();
+                        });
+                    }).Start();
                 }
                 else
                 {

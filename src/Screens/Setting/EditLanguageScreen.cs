@@ -40,8 +40,17 @@ namespace ZenveLin.Android.Screens.Setting
 			OkBtn.SetBackgroundResource(Resource.Drawable.button_login);
 			OkBtn.SetTextColor(new Color(255, 255, 255));
 
-			//AddItemsToSpinner
-			AddItemsToSpinner();
+			//AddItemsToSpinner, once the languages are loaded off the UI thread
+			ShowProgressBar(this);
+			(new Thread(new ThreadStart(delegate
+			{
+				languages = SettingsManager.GetLanguages().LanguageList;
+				RunOnUiThread(delegate
+				{
+					AddItemsToSpinner();
+					progress.Hide();
+				});
+			}))).Start();
 			
 			//Button click events
 			OkBtn.Click += (object sender, EventArgs e) => {
@@ -64,8 +73,9 @@ namespace ZenveLin.Android.Screens.Setting
 		}
 		
 		/// <summary>
-		/// Builds the spinner from the server's language list, fetched only once per activity, and
-		/// preselects the account's current language.
+		/// Builds the spinner from the server's language list, which OnCreate loads on a worker
+		/// thread (fetched here only if that list is empty), and preselects the account's current
+		/// language.
 		/// </summary>
 		public void AddItemsToSpinner(){
 
