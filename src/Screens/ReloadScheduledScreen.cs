@@ -84,6 +84,8 @@ namespace ZenveLin.Android.Screens
                         pin.Error = null;
                     }
 
+                    // A listed amount leaves no error of an earlier custom amount behind.
+                    customValue.Error = null;
                     // The custom amount is checked for being numeric, being whole and lying in the
                     // range 0 to 100, in that order. Each later check runs only if the earlier
                     // ones passed, so Convert.ToDecimal never sees non-numeric text.
@@ -283,19 +285,22 @@ namespace ZenveLin.Android.Screens
             new Thread(new ThreadStart(() =>
             {
                 var result = ZenveLin.Business.Managers.ReloadManager.UpdateDevice(value, frequency, day, pin.Text);
+                if (result.ErrorCode == 0)
+                {
+                    ZenveLin.Business.Managers.AccountManager.UpdateUserLiquixInfo();
+                }
                 RunOnUiThread(() => Success(result, value, frequency, day, pin));
             })).Start();
         }
 
         /// <summary>
-        /// The progress bar is hidden on both success and failure. After a successful save the
-        /// account info is refreshed, so the next visit shows the new schedule.
+        /// The progress bar is hidden on both success and failure. After a successful save
+        /// RunThread has refreshed the account info, so the next visit shows the new schedule.
         /// </summary>
         protected void Success(AdmService.Response response, decimal value, string frequency, string day, EditText pin)
         {
             if (response.ErrorCode == 0)
             {
-                ZenveLin.Business.Managers.AccountManager.UpdateUserLiquixInfo();
                 ShowToast(Resources.GetText(Resource.String.ReloadSucceeded), false, this);
             }
             else
@@ -436,7 +441,9 @@ namespace ZenveLin.Android.Screens
         protected override void OnResume()
         {
             SetLocale();
-            if (MWC.DAL.DataManager.GetAccount(ZenveLin.Business.BL.CookieManager.GetCookieValue("userId")).DeviceAdded)
+            // Read anew, so the spinners show a schedule saved since OnCreate.
+            account = MWC.DAL.DataManager.GetAccount(ZenveLin.Business.BL.CookieManager.GetCookieValue("userId"));
+            if (account.DeviceAdded)
             {
                 AddItemsToReloadValueSpinner();
                 AddItemsToReloadFrequenceSpinner();

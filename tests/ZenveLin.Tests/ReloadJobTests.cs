@@ -168,8 +168,10 @@ namespace ZenveLin.Tests
 			Card();
 			Has(Do("item reloadListView 2", "select reloadFrequentieScheduled 1"), "0: Sunday (selected)", "6: Saturday");
 			Has(Do("select reloadFrequentieScheduled 2"), "27: 28");
-			Has(Do("select reloadValueScheduled 2", "select reloadDayScheduled 14", "type pinScheduled 12345", "tap saveScheduled"), "toast: [OkSign] | Your scheduled top-up has been saved.");
+			Has(Do("select reloadValueScheduled 3", "type customValue abc", "type pinScheduled 12345", "tap saveScheduled"), "error \"Incorrect input.\"");
+			Has(Do("select reloadValueScheduled 2", "select reloadDayScheduled 14", "tap saveScheduled"), "toast: [OkSign] | Your scheduled top-up has been saved.");
 			Assert.Equal(new object[] { 2500, "MONTHLY", 15 }, new object[] { Ann.ReloadAmountInCents, Ann.ReloadFrequency, Ann.ReloadDay });
+			Has(Do("tap Logo", "back"), "2: 25 (selected)", "2: Monthly (selected)", "14: 15 (selected)");
 			Has(Do("back", "item reloadListView 2"), "2: 25 (selected)", "2: Monthly (selected)", "14: 15 (selected)");
 		}
 
