@@ -36,6 +36,8 @@ namespace ZenveLin.Android.Screens
 	{
 		public ProgressDialog progress;
 		public Activity currentActivity;
+		// The help button and logo that already have their click handler, so a resume adds none.
+		private View helpButton, logo;
 		
 		/// <summary>
 		/// Shows an Android ProgressDialog.
@@ -120,8 +122,8 @@ namespace ZenveLin.Android.Screens
 			// The banner is only checked when a user id cookie exists. Before login, any banner in
 			// the layout keeps its XML visibility.
 			if(!string.IsNullOrEmpty(CookieManager.GetCookieValue("userId"))){CheckBanner();}
-			// Each call adds another click handler to the help button. A screen resumed several
-			// times can therefore open several dialogs per tap.
+			// The help button gets its click handler once, so a tap opens one dialog however
+			// often the screen was resumed.
 			SetHelpText();
 			System.Console.WriteLine("OnResume");
 			// Intercepter to detect net connection
@@ -144,10 +146,11 @@ namespace ZenveLin.Android.Screens
 				if(account.IsActivated)
 				{
 					ImageView button = FindViewById<ImageView>(Resource.Id.Logo);
-			        if (button != null)
+			        if (button != null && button != logo)
 			        {
-			            // The logo only opens TabBar once the account is activated. Repeated
-			            // resumes attach the handler again.
+			            // The logo only opens TabBar once the account is activated. Its handler
+			            // is attached once, not again on each resume.
+			            logo = button;
 			            button.Click += delegate
 			            {
 			            	Intent s = new Intent(this, typeof(TabBar));
@@ -296,8 +299,9 @@ namespace ZenveLin.Android.Screens
 			Button button;
 			
 			button = FindViewById<Button>(Resource.Id.HelpButton);
-	        if (button != null)
+	        if (button != null && button != helpButton)
 	        {
+	            helpButton = button;
 	            button.Click += delegate
 	            {
 	                Dialog dialog = new Dialog(this, Resource.Style.FullHeightDialog);

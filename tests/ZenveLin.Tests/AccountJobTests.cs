@@ -141,7 +141,8 @@ namespace ZenveLin.Tests
 			Assert.Contains("Log in with your username", Do("tap HelpButton"));
 			Assert.Contains("Fill in your details to create an account", Do("back", "tap Link_Register", "tap HelpButton"));
 			Assert.Contains("We send a password reminder", Do("back", "back", "tap Link_ForgotPassword", "tap HelpButton"));
-			Do("back", "back");
+			Assert.Equal(2, Do("back", "back", "tap HelpButton").Split("dialog:").Length);
+			Do("back");
 			Login();
 			Assert.Contains("Tap a bundle to see it", Do("tab bundles", "tap HelpButton"));
 			Do("back", "tab reload");
@@ -172,7 +173,8 @@ namespace ZenveLin.Tests
 		public void LogoOpensTheTabBar()
 		{
 			Login();
-			Assert.StartsWith(Tabs, Do("tab settings", "item settings_listview 0", "tap Logo"));
+			Assert.StartsWith(Tabs, Do("tab settings", "item settings_listview 0", "item userListView 2", "back", "tap Logo"));
+			Assert.StartsWith("== Screens.Setting.UserInfoScreen ==", Do("back"));
 		}
 
 		[Fact]
