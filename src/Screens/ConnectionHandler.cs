@@ -35,7 +35,7 @@ namespace ZenveLin.Android.Screens
                 });
                 Dialog.SetButton2(context.Resources.GetText(Resource.String.internet_connection_negative), (s, ev) =>
                 {
-                    var activity = new Activity();
+                    var activity = (Activity)context;
                     activity.MoveTaskToBack(true);
                 });
             }

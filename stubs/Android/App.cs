@@ -69,8 +69,13 @@ namespace Android.App
         /// <summary>As on Android, the activity goes after the current UI work is done.</summary>
         public void Finish() => device.Post(() => device.Close(this));
 
-        /// <summary>Only called on an Activity that the system never started: it has no task to move.</summary>
-        public bool MoveTaskToBack(bool nonRoot) => false;
+        /// <summary>The app goes to the back and the phone's home screen, another app, comes up; an
+        /// Activity that the system never started has no task to move.</summary>
+        public bool MoveTaskToBack(bool nonRoot)
+        {
+            device?.StartActivity(new Intent("android.intent.category.HOME"));
+            return device != null;
+        }
 
         /// <summary>Steps through the lifecycle to the state; a tab bar's tabs follow it.</summary>
         internal void MoveTo(int target)

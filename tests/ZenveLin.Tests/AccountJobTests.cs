@@ -183,6 +183,7 @@ namespace ZenveLin.Tests
 			Assert.Contains("dialog: \"There is no internet connection. Turn on Wi-Fi or mobile data.\" [Settings] [Close]", Do("network off"));
 			Assert.DoesNotContain("dialog:", Do("network on"));
 			Assert.Contains("another app: android.settings.WIRELESS_SETTINGS", Do("network off", "press Settings"));
+			Assert.Contains("another app: android.intent.category.HOME", Do("network on", "network off", "press Close"));
 		}
 
 		[Fact]
