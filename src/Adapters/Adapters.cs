@@ -189,7 +189,8 @@ namespace ZenveLin.Android.Adapters
           }
           
           // Name is parsed as HTML, so markup in the bundle name is rendered, not shown as text.
-          txt.SetText(global::Android.Text.Html.FromHtml(bundles[position].Name), TextView.BufferType.Normal);
+          // It comes from the same sorted item as the icon.
+          txt.SetText(global::Android.Text.Html.FromHtml(item.Name), TextView.BufferType.Normal);
           return view;
       }
 

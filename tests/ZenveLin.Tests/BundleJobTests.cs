@@ -105,6 +105,15 @@ namespace ZenveLin.Tests
 		}
 
 		[Fact]
+		public void BuyBundleRowTakesItsNameFromTheSortedBundleLikeItsIcon()
+		{
+			var bundles = new List<Bundle> { B(BundleRecurrence.nextMonth), B(BundleRecurrence.Recurring) };
+			bundles[1].Name = "recurring";
+			var row = new BuyBundleListAdapter(Phone.Top, bundles).GetView(0, null, null);
+			Assert.Equal("recurring", row.FindViewById<TextView>(ZenveLin.Android.Resource.Id.text).Text);
+		}
+
+		[Fact]
 		public void OnlyTheContactListEnablesRowsBelowItsHeader()
 		{
 			var adapters = new BaseAdapter[] { new ContactListAdapter(Phone.Top, Rows), new ReloadHistoryListAdapter(Phone.Top, Topups) };
