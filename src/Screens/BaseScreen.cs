@@ -31,7 +31,7 @@ namespace ZenveLin.Android.Screens
 	/// activity. The system calls OnConfigurationChanged instead, which reapplies the account
 	/// language.
 	/// </summary>
-	[Activity(ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = ConfigChanges.Orientation)]			
+	[Activity(ScreenOrientation = ScreenOrientation.User, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]			
 	public class BaseScreen : Activity
 	{
 		public ProgressDialog progress;

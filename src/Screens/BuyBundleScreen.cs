@@ -25,7 +25,7 @@ namespace ZenveLin.Android.Screens
     /// Orientation changes are handled by the activity itself, so a rotation keeps the loaded
     /// bundle list and any open dialogs instead of recreating the screen.
     /// </summary>
-    [Activity(ConfigurationChanges = ConfigChanges.Orientation, Theme = "@style/Theme.Splash")]
+    [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, Theme = "@style/Theme.Splash")]
     public class BuyBundleScreen : BaseScreen
     {
         /// <summary>

@@ -17,7 +17,7 @@ using Android.Graphics;
 
 namespace ZenveLin.Android.Screens
 {
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class ForgotPasswordScreen : BaseScreen
     {
         protected Button button;

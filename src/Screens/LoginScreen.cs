@@ -10,7 +10,7 @@ using MWC.DAL;
 
 namespace ZenveLin.Android.Screens
 {
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LoginScreen : BaseScreen
     {
         protected EditText username;

@@ -21,7 +21,7 @@ namespace ZenveLin.Android.Screens
     /// ConfigurationChanges keeps the activity alive on rotation or keyboard change, so an open
     /// payment page and the static fields below survive; OnCreate does not rerun.
     /// </summary>
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges=global::Android.Content.PM.ConfigChanges.KeyboardHidden | global::Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges=global::Android.Content.PM.ConfigChanges.KeyboardHidden | global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
     public class OnlinePaymentScreen : BaseScreen
     {
         protected Button submitOrder;

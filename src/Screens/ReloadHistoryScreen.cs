@@ -17,7 +17,7 @@ namespace ZenveLin.Android.Screens
     /// <summary>
     /// Configuration changes are handled in place, so rotation does not trigger a reload.
     /// </summary>
-    [Activity(ConfigurationChanges = ConfigChanges.Orientation, Theme = "@style/Theme.Splash")]
+    [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, Theme = "@style/Theme.Splash")]
     public class ReloadHistoryScreen : BaseScreen
     {
         protected ReloadHistoryListAdapter historyListAdapter;

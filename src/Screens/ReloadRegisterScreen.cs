@@ -16,7 +16,7 @@ using Android.Graphics;
 
 namespace ZenveLin.Android.Screens
 {
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class ReloadRegisterScreen : BaseScreen
 	{
         #region Controls

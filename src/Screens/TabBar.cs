@@ -10,7 +10,7 @@ namespace ZenveLin.Android.Screens
     /// The tabs of a logged-in user, each showing its own screen. It opens on the tab that the
     /// "tabName" extra names, else on the first.
     /// </summary>
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class TabBar : TabActivity
     {
         protected override void OnCreate(Bundle bundle)

@@ -17,7 +17,7 @@ namespace ZenveLin.Android.Screens
     /// <summary>
     /// Rotation keeps the entered code and the screen state.
     /// </summary>
-    [Activity(ConfigurationChanges = ConfigChanges.Orientation, Theme = "@style/Theme.Splash")]
+    [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, Theme = "@style/Theme.Splash")]
     public class VoucherScreen : BaseScreen
     {
         protected Button submitOrder;

@@ -103,7 +103,7 @@ namespace Android.Content
 namespace Android.Content.PM
 {
     [Flags]
-    public enum ConfigChanges { KeyboardHidden = 0x20, Orientation = 0x80, ScreenLayout = 0x100 }
+    public enum ConfigChanges { KeyboardHidden = 0x20, Orientation = 0x80, ScreenLayout = 0x100, ScreenSize = 0x400 }
 
     public enum ScreenOrientation { User = 2 }
 }

@@ -22,7 +22,7 @@ namespace ZenveLin.Android.Screens.Credit
     /// <summary>
     /// Orientation changes are handled in place, so rotating does not rebuild the bars below.
     /// </summary>
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class BundleDetailsScreen : BaseScreen
     {
         protected ProgressBar progress;

@@ -13,7 +13,7 @@ namespace ZenveLin.Android.Screens.Credit
     /// <summary>
     /// The credit tab: the account's bundles. A row opens that bundle's details.
     /// </summary>
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class CreditScreen : BaseScreen
     {
         protected BundleListAdapter bundleListAdapter;

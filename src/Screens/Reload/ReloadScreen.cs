@@ -13,7 +13,7 @@ namespace ZenveLin.Android.Screens.Reload
     /// <summary>
     /// The reload tab: a menu of the top-up screens.
     /// </summary>
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class ReloadScreen : BaseScreen
     {
         protected ReloadListAdapter reloadListAdapter;

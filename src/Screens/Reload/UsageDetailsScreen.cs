@@ -12,7 +12,7 @@ using ZenveLin.Business.AdministrationService;
 
 namespace ZenveLin.Android.Screens.Reload
 {
-	[Activity(Theme="@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation)]
+	[Activity(Theme="@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class UsageDetailsScreen : BaseScreen
 	{
 		protected ProgressBar progress;

@@ -20,7 +20,7 @@ namespace ZenveLin.Android.Screens.Setting
 	/// The activity handles orientation changes itself, so rotating the screen keeps the activity
 	/// and its loaded language list instead of recreating them.
 	/// </summary>
-	[Activity(Theme="@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation)]
+	[Activity(Theme="@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class EditLanguageScreen : BaseScreen
 	{
 		protected Spinner language;

@@ -9,7 +9,7 @@ using ZenveLin.Business.Managers;
 
 namespace ZenveLin.Android.Screens.Setting
 {
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
     public class HelpScreen : BaseScreen
     {
         protected override void OnCreate(Bundle bundle)

@@ -21,7 +21,7 @@ namespace ZenveLin.Android.Screens.Setting
     /// Orientation changes are handled by the activity itself, so rotating the device does not
     /// recreate it and run OnCreate again.
     /// </summary>
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class SettingsScreen : BaseScreen
     {
         protected SettingsListAdapter settingsListAdapter;

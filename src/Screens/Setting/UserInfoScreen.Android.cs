@@ -15,7 +15,7 @@ using MWC.DAL;
 
 namespace ZenveLin.Android.Screens.Setting
 {
-    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
     public class UserInfoScreen : BaseScreen
     {
         protected ListView userListView;

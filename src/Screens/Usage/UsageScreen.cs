@@ -13,7 +13,7 @@ using System.Threading;
 
 namespace ZenveLin.Android.Screens.Usage
 {
-	[Activity(Theme="@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation)]
+	[Activity(Theme="@style/Theme.Splash", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class UsageScreen : BaseScreen
 	{
 		protected UsageListAdapter historyListAdapter;
