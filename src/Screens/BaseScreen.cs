@@ -381,8 +381,9 @@ namespace ZenveLin.Android.Screens
 					Button closeButton = (Button)dialog.FindViewById(Resource.Id.CancelButton);
 					closeButton.Click += delegate
 					{
-						// Hide keeps the dialog object. A new dialog is built on every tap.
-						dialog.Hide();
+						// A new dialog is built on every tap, so the closed one is dismissed, not
+						// kept hidden.
+						dialog.Dismiss();
 					};
 					
 					dialog.Show();

@@ -31,13 +31,12 @@ namespace ZenveLin.Android.Screens
         protected EditText customValue;
         protected decimal[] Products;
 
-        protected static Context context;
+        protected Context context;
         protected AbsoluteLayout layout;
         protected ZenveLin.Business.BL.AccountInformation account;
         protected override void OnCreate(Bundle bundle)
         {
-            // The activity is kept in a static field, so it outlives the screen until the next
-            // OnCreate replaces it.
+            // An instance field: it lives no longer than this screen.
             context = this;
 
             base.OnCreate(bundle);

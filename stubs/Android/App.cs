@@ -173,6 +173,9 @@ namespace Android.App
 
         public void Hide() => context.device.Dialogs.Remove(this);
 
+        /// <summary>Goes for good; the stand-in keeps no window to release beyond what Hide removes.</summary>
+        public void Dismiss() => Hide();
+
         internal virtual IEnumerable<Button> Buttons() => Device.Views(content).OfType<Button>();
     }
 
