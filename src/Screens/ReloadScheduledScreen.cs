@@ -384,10 +384,9 @@ namespace ZenveLin.Android.Screens
                 foreach (decimal pack in Products.ToList())
                 {
                     i++;
-                    // The saved amount is stored in cents and compared here in whole units. The
-                    // division is decimal only if ReloadAmountInCents is a decimal type; with an
-                    // integer type it truncates, and 1250 cents would compare as 12.
-                    if (pack == account.ReloadAmountInCents / 100)
+                    // The saved amount is stored in cents and compared here in units; the
+                    // decimal division keeps the cents, so 1250 cents compares as 12.50.
+                    if (pack == account.ReloadAmountInCents / 100m)
                     {
                         selected = i;
                     }

@@ -183,6 +183,7 @@ namespace ZenveLin.Tests
 			Card();
 			Do("item reloadListView 2", "select reloadValueScheduled 2", "select reloadFrequentieScheduled 1", "type pinScheduled 12345", "tap saveScheduled");
 			Assert.Equal(1250, Ann.ReloadAmountInCents);
+			Has(Do("back", "item reloadListView 2"), "2: 12.50 (selected)");
 			Service.State.PayOrder(2);
 			Do("back", "item reloadListView 0", "select reloadType 0", "select reloadValue 2", "tap 1", "tap submitOrder");
 			Has(Do(Back("UpdateOrder", 2)), "toast: [okay] | Your top-up of € 12.50 is received.");
