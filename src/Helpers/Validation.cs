@@ -116,7 +116,7 @@ namespace ZenveLin.Android.Helpers
         /// <returns>the result of the validation</returns>
         public static ValidationResult IsValidEmailCheck(string value, Context context)
     {
-        string strregex = @"[a-zA-Z0-9._-]+@[a-zA-Z0-9_-]+\.+[a-zA-Z]+";
+        string strregex = @"^[a-zA-Z0-9._-]+@([a-zA-Z0-9_-]+\.+)+[a-zA-Z]+$";
 
       Regex re = new Regex(strregex);
 
