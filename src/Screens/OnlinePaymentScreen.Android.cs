@@ -19,22 +19,22 @@ namespace ZenveLin.Android.Screens
 {
     /// <summary>
     /// ConfigurationChanges keeps the activity alive on rotation or keyboard change, so an open
-    /// payment page and the static fields below survive; OnCreate does not rerun.
+    /// payment page and the fields below survive; OnCreate does not rerun.
     /// </summary>
     [Activity(Theme = "@style/Theme.Splash", ConfigurationChanges=global::Android.Content.PM.ConfigChanges.KeyboardHidden | global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize)]
     public class OnlinePaymentScreen : BaseScreen
     {
         protected Button submitOrder;
         /// <summary>
-        /// These statics are read from PaymentWebViewClient, which is a nested class without a
-        /// reference to the activity. OnCreate must have run before the web view navigates.
+        /// These are read from PaymentWebViewClient through the screen it is made for. OnCreate
+        /// must have run before the web view navigates.
         /// </summary>
-        protected static LinearLayout layout = null;
-        protected static LinearLayout formLayout = null;
-        protected static ProgressDialog customProgress;
+        protected LinearLayout layout = null;
+        protected LinearLayout formLayout = null;
+        protected ProgressDialog customProgress;
         protected Spinner reloadValue;
         protected Spinner reloadType;
-        protected static Context context = null;
+        protected Context context = null;
         protected WebView webView;
         protected EditText customValue;
 
@@ -58,6 +58,13 @@ namespace ZenveLin.Android.Screens
         /// </summary>
         private class PaymentWebViewClient : WebViewClient
         {
+            private readonly OnlinePaymentScreen context;
+
+            public PaymentWebViewClient(OnlinePaymentScreen context)
+            {
+                this.context = context;
+            }
+
             public override bool ShouldOverrideUrlLoading(WebView view, string url)
             {
                 // A URL without a query string leaves testURI empty, so it is always loaded
@@ -69,18 +76,18 @@ namespace ZenveLin.Android.Screens
                 }
                 if (testURI.Contains("/UpdateOrder"))
                 {
-                    customProgress.Show();
+                    context.customProgress.Show();
                     Uri reciveUrl = new Uri(url);
                     // The order id comes from the orderId query parameter of the redirect URL; if
                     // it is absent, Get returns null and that null is passed on.
                     string orderId = HttpUtility.ParseQueryString(reciveUrl.Query).Get("orderId");
-                    if (layout != null)
+                    if (context.layout != null)
                     {
-                        layout.RemoveView(view);
+                        context.layout.RemoveView(view);
                     }
 
-                    layout.Visibility = ViewStates.Gone;
-                    formLayout.Visibility = ViewStates.Visible;
+                    context.layout.Visibility = ViewStates.Gone;
+                    context.formLayout.Visibility = ViewStates.Visible;
 
                     // The order status call runs on a worker thread while the progress dialog
                     // shows; its answer is handled back on the UI thread.
@@ -89,7 +96,7 @@ namespace ZenveLin.Android.Screens
                         LiquixOrderStatusResponse orderResult = ReloadManager.UpdateOrder(orderId);
                         ((Activity)context).RunOnUiThread(() =>
                         {
-                            customProgress.Hide();
+                            context.customProgress.Hide();
                             string message = orderResult.ErrorMessage;
                             // On ErrorCode 0 the user is sent to TabBar; the toast below is shown either
                             // way, with the ok or fail icon.
@@ -122,7 +129,7 @@ namespace ZenveLin.Android.Screens
             public override void OnPageFinished(WebView view, string url)
             {
                 base.OnPageFinished(view, url);
-                customProgress.Hide();
+                context.customProgress.Hide();
             }
         }
 
@@ -366,7 +373,7 @@ namespace ZenveLin.Android.Screens
                 layout.AddView(webView);
                 // The client has to be in place before LoadUrl so that the UpdateOrder redirect is
                 // caught.
-                webView.SetWebViewClient(new PaymentWebViewClient());
+                webView.SetWebViewClient(new PaymentWebViewClient(this));
                 webView.LoadUrl(result.Order.issuerUrl);
                 progress.Hide();
             }

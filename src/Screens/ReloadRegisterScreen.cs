@@ -32,12 +32,11 @@ namespace ZenveLin.Android.Screens
         #region Variables
 
         /// <summary>
-        /// These are static so the nested PaymentWebViewClient can reach them. They point at the
-        /// most recently created instance of this screen.
+        /// The nested PaymentWebViewClient reaches these through the screen it is made for.
         /// </summary>
-        protected static LinearLayout layout = null;
-        protected static LinearLayout formLayout = null;
-        protected static Context context = null;
+        protected LinearLayout layout = null;
+        protected LinearLayout formLayout = null;
+        protected Context context = null;
         protected bool allowCustomAmount;
         protected decimal[] Products;
         /// <summary>
@@ -224,7 +223,7 @@ namespace ZenveLin.Android.Screens
                 layout.AddView(webView);
                 // The custom client must be in place before LoadUrl, so that redirects from the
                 // first page are already intercepted.
-                webView.SetWebViewClient(new PaymentWebViewClient());
+                webView.SetWebViewClient(new PaymentWebViewClient(this));
                 webView.LoadUrl(response.RedirectUrl);
             }
             progress.Hide();
@@ -359,6 +358,13 @@ namespace ZenveLin.Android.Screens
         /// </summary>
         private class PaymentWebViewClient : WebViewClient
         {
+            private readonly ReloadRegisterScreen context;
+
+            public PaymentWebViewClient(ReloadRegisterScreen context)
+            {
+                this.context = context;
+            }
+
             public override bool ShouldOverrideUrlLoading(WebView view, string url)
             {
                 int queryIndex = url.IndexOf('?');
@@ -371,15 +377,14 @@ namespace ZenveLin.Android.Screens
                     // UpdateRegisterOrder.
                     string orderId = HttpUtility.ParseQueryString(uri.Query).Get("orderId");
                     //remove payment webview and show old layout
-                    if (layout != null)
+                    if (context.layout != null)
                     {
-                        // The nested class has no reference to the activity, so it reaches the
-                        // layouts and context through the static fields set in OnCreate and
-                        // OnCreate's handlers.
-                        layout.RemoveView(view);
+                        // The layouts are those of the screen this client was made for, set in
+                        // its OnCreate.
+                        context.layout.RemoveView(view);
                     }
-                    layout.Visibility = ViewStates.Gone;
-                    formLayout.Visibility = ViewStates.Visible;
+                    context.layout.Visibility = ViewStates.Gone;
+                    context.formLayout.Visibility = ViewStates.Visible;
 
                     // The service calls run on a worker thread under the progress bar; the answer
                     // is shown back on the UI thread.

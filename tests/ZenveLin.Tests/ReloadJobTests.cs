@@ -44,7 +44,9 @@ namespace ZenveLin.Tests
 		{
 			Service.State.PayOrder(1);
 			Login();
-			Has(Do("tab reload", "item reloadListView 0", "tap 2"), "0: Choose an amount (selected)\n  1: 10\n  2: 25\n  3: Other amount\n",
+			// A second payment screen, opened over this one and closed again, leaves it its own page.
+			Do("tab reload", "item reloadListView 0", "tap Logo", "tab reload", "item reloadListView 0", "back", "back");
+			Has(Do("tap 2"), "0: Choose an amount (selected)\n  1: 10\n  2: 25\n  3: Other amount\n",
 				"1 ImageView [visa_button_selector]", "2 ImageView [mastercard_button_selection]");
 			Has(Do("select reloadValue 1", "tap submitOrder"), "web: " + Service.BaseUrl + "/Liquix/Pay?orderId=1");
 			string screen = Do(Back("UpdateOrder", 1));
@@ -129,7 +131,8 @@ namespace ZenveLin.Tests
 		{
 			Service.State.CompleteRegistration(1);
 			Login();
-			Has(Do("tab reload", "item reloadListView 4", "tap agbButton"), "1 ImageView [paypal]", "another app: android.intent.action.VIEW https://www.example.com/terms");
+			Do("tab reload", "item reloadListView 4", "tap Logo", "tab reload", "item reloadListView 4", "back", "back");
+			Has(Do("tap agbButton"), "1 ImageView [paypal]", "another app: android.intent.action.VIEW https://www.example.com/terms");
 			Has(Do("tap 1", "type PinCodeResult 12345", "tap checkBox", "tap registerOrderButton"), "web: " + Service.BaseUrl + "/Liquix/Register?orderId=1");
 			string screen = Do(Back("UpdateRegisterOrder", 1));
 			Assert.StartsWith("== Screens.TabBar: reload", screen);
