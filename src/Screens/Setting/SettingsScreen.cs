@@ -100,8 +100,8 @@ namespace ZenveLin.Android.Screens.Setting
             base.OnPause();
 
             // The list is rebuilt from resources here and in OnResume so the labels follow the
-            // current language, for example after it is changed in the language screen. Rebuilding
-            // it does not refresh an adapter that already exists.
+            // current language, for example after it is changed in the language screen. OnResume
+            // hands its list to a new adapter, since rebuilding it does not refresh the old one.
             items = new List<string>()
                                      {
                                          Resources.GetText(Resource.String.informationProfile_Text),
@@ -126,6 +126,8 @@ namespace ZenveLin.Android.Screens.Setting
                                          this.Resources.GetText(Resource.String.helpSupport_Name),
                                          this.Resources.GetText(Resource.String.lbl_logout)
                                      };
+            settingsListAdapter = new SettingsListAdapter(this, items);
+            settingsListView.Adapter = settingsListAdapter;
         }
 
         protected override void PopulateTable()
