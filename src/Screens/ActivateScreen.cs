@@ -35,7 +35,7 @@ namespace ZenveLin.Android.Screens
 
             activateButton = FindViewById<Button>(Resource.Id.Button_activationcode);
             activateButton.SetBackgroundResource(Resource.Drawable.buttongreen);
-            (activateButton as TextView).SetTextColor(new Color(255, 255, 255));
+            activateButton.SetTextColor(new Color(255, 255, 255));
             activationCode = FindViewById<TextView>(Resource.Id.Activationcode_input);
             switchButton = FindViewById<Button>(Resource.Id.Button_activatewith);
             switchButton.SetBackgroundResource(Resource.Drawable.buttonemtpy);
@@ -46,13 +46,13 @@ namespace ZenveLin.Android.Screens
                 // Each tap flips the mode, swapping the button caption and field label together.
                 if(!isSim)
                 {
-                    (switchButton as TextView).Text = this.Resources.GetText(Resource.String.activate_phonenumber);
+                    switchButton.Text = this.Resources.GetText(Resource.String.activate_phonenumber);
                     label.Text = this.Resources.GetText(Resource.String.activate_enterphonenumber);
                     isSim = true;
                 }
                 else
                 {
-                    (switchButton as TextView).Text = this.Resources.GetText(Resource.String.activate_simstate);
+                    switchButton.Text = this.Resources.GetText(Resource.String.activate_simstate);
                     label.Text = this.Resources.GetText(Resource.String.login_username);
                     isSim = false;
                 }
@@ -122,7 +122,7 @@ namespace ZenveLin.Android.Screens
             {
                 ShowToast(result.ErrorMessage, true, this);
             }
-            (progress as Dialog).Hide();
+            progress.Hide();
         }
     }
 }

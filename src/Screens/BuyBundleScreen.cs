@@ -225,13 +225,12 @@ namespace ZenveLin.Android.Screens
         /// </summary>
         protected void SuccessBundles(int position,string message)
         {
-            string toastMessage = message;
             progress.Hide();
             Toast toast = new Toast(this);
             LayoutInflater vi = LayoutInflater;
             toast.View = vi.Inflate(Resource.Layout.CustomToast, (ViewGroup)FindViewById(Resource.Id.toast_layout_root));
             TextView text = (TextView)toast.View.FindViewById(Resource.Id.toast_text);
-            text.SetText(toastMessage, TextView.BufferType.Normal);
+            text.SetText(message, TextView.BufferType.Normal);
             //Image size gets compressed when an image is set in the toast in code
             ImageView image = (ImageView)toast.View.FindViewById(Resource.Id.toast_Image);
             image.SetImageResource(Resource.Drawable.success);

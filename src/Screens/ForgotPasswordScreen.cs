@@ -29,7 +29,7 @@ namespace ZenveLin.Android.Screens
 
             button = FindViewById<Button>(Resource.Id.Button_ForgotPassword);
             button.SetBackgroundResource(Resource.Drawable.buttongreen);
-            (button as TextView).SetTextColor(new Color(255, 255, 255));
+            button.SetTextColor(new Color(255, 255, 255));
             username = FindViewById<TextView>(Resource.Id.Password);
 
             button.Click += (s,ev) =>
@@ -79,7 +79,7 @@ namespace ZenveLin.Android.Screens
             {
                 ShowToast(result.ErrorMessage, true, this);
             }
-            (progress as Dialog).Hide();
+            progress.Hide();
         }
     }
 }

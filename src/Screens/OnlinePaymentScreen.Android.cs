@@ -94,7 +94,7 @@ namespace ZenveLin.Android.Screens
                     new Thread(() =>
                     {
                         LiquixOrderStatusResponse orderResult = ReloadManager.UpdateOrder(orderId);
-                        ((Activity)context).RunOnUiThread(() =>
+                        context.RunOnUiThread(() =>
                         {
                             context.customProgress.Hide();
                             string message = orderResult.ErrorMessage;
@@ -526,13 +526,13 @@ namespace ZenveLin.Android.Screens
                 Products = result.ActivePackages;
                 var adapterOptions = new List<string>();
                 adapterOptions.Add(Resources.GetText(Resource.String.insertValueLabel));
-                foreach (decimal product in Products.ToList())
+                foreach (decimal product in Products)
                 {
                     adapterOptions.Add(product.ToString());
                 }
                 // The custom amount entry is offered when the server allows free values or lists
                 // no products at all.
-                if (result.AllowFreeTopUpValue  || Products.ToList().Count == 0)
+                if (result.AllowFreeTopUpValue  || Products.Length == 0)
                 {
                     adapterOptions.Add(Resources.GetText(Resource.String.customValueLabel));
                 }

@@ -36,7 +36,7 @@ namespace ZenveLin.Android.Screens
 
             Button button = FindViewById<Button>(Resource.Id.Button_Register);
             button.SetBackgroundResource(Resource.Drawable.buttongreen);
-            (button as TextView).SetTextColor(new Color(255, 255, 255));
+            button.SetTextColor(new Color(255, 255, 255));
 
             phonenumber = FindViewById<EditText>(Resource.Id.PhoneNumber);
             email = FindViewById<EditText>(Resource.Id.Email);
@@ -179,7 +179,7 @@ namespace ZenveLin.Android.Screens
                 }
                 else
                 {
-                    (progress as Dialog).Hide();
+                    progress.Hide();
                 }
             };
            
@@ -210,7 +210,7 @@ namespace ZenveLin.Android.Screens
                 var message = result.ErrorMessage;
                 ShowToast(message, true, this);
             }
-            (progress as Dialog).Hide();
+            progress.Hide();
         }
     }
 }

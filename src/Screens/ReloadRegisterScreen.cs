@@ -388,8 +388,7 @@ namespace ZenveLin.Android.Screens
 
                     // The service calls run on a worker thread under the progress bar; the answer
                     // is shown back on the UI thread.
-                    BaseScreen screen = (BaseScreen)context;
-                    screen.ShowProgressBar(screen);
+                    context.ShowProgressBar(context);
                     new Thread(() =>
                     {
                         //If the order was updated successfully
@@ -399,7 +398,7 @@ namespace ZenveLin.Android.Screens
                         // the top-up tab can read the new registration state.
                         if (response.ErrorCode == 0)
                             AccountManager.UpdateUserLiquixInfo();
-                        screen.RunOnUiThread(() =>
+                        context.RunOnUiThread(() =>
                         {
                             string toastMessage = response.ErrorMessage;
 
@@ -424,7 +423,7 @@ namespace ZenveLin.Android.Screens
                             toast.SetGravity(GravityFlags.Top | GravityFlags.FillHorizontal, 0, 0);
                             toast.Duration = ToastLength.Long;
                             toast.Show();
-                            screen.progress.Hide();
+                            context.progress.Hide();
                         });
                     }).Start();
                 }

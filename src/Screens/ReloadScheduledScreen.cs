@@ -62,9 +62,9 @@ namespace ZenveLin.Android.Screens
                     var pin = FindViewById<EditText>(Resource.Id.pinScheduled);
                     string selectedValue = reloadValue.SelectedItem.ToString();
                     decimal value = 0;
-                    ValidationResult notEmptyResult = Validation.NotEmptyCheck(pin.Text.ToString(), this);
-                    ValidationResult isNumericResult = Validation.IsNumericCheck(pin.Text.ToString(), this);
-                    ValidationResult pinLengthResult = Validation.CheckPinLength(pin.Text.ToString(), this);
+                    ValidationResult notEmptyResult = Validation.NotEmptyCheck(pin.Text, this);
+                    ValidationResult isNumericResult = Validation.IsNumericCheck(pin.Text, this);
+                    ValidationResult pinLengthResult = Validation.CheckPinLength(pin.Text, this);
 
                     if (!notEmptyResult.Result)
                     {
@@ -90,14 +90,14 @@ namespace ZenveLin.Android.Screens
                     // ones passed, so Convert.ToDecimal never sees non-numeric text.
                     if (selectedValue.ToLower() == Resources.GetText(Resource.String.amount_custom).ToLower())
                     {
-                        ValidationResult customAmountResult = Validation.IsNumericCheck(customValue.Text.ToString(), this);
+                        ValidationResult customAmountResult = Validation.IsNumericCheck(customValue.Text, this);
                         // customValue.Error stays null when a listed amount is picked. This lets
                         // the combined check below depend only on the PIN in that case.
                         customValue.Error = customAmountResult.Result == false ? Resources.GetText(Resource.String.incorrectInput) : null;
                         if (customValue.Error == null)
                         {
-                            ValidationResult isRoundedResult = Validation.RoundedNumberCheck(Resources.GetText(Resource.String.amount), Convert.ToDecimal(customValue.Text.ToString()), this);
-                            ValidationResult minMaxResult = Validation.MinMaxNumberCheck(Convert.ToDecimal(customValue.Text.ToString()), 0, 100, this);
+                            ValidationResult isRoundedResult = Validation.RoundedNumberCheck(Resources.GetText(Resource.String.amount), Convert.ToDecimal(customValue.Text), this);
+                            ValidationResult minMaxResult = Validation.MinMaxNumberCheck(Convert.ToDecimal(customValue.Text), 0, 100, this);
 
                             if (!isRoundedResult.Result)
                             {
@@ -117,7 +117,7 @@ namespace ZenveLin.Android.Screens
                                 // Rounding to 2 decimals and then converting to int still rounds
                                 // away the fraction. The rounded check above has already rejected
                                 // non-whole amounts.
-                                value = Convert.ToInt32(Math.Round(Convert.ToDecimal(customValue.Text.ToString()), 2));
+                                value = Convert.ToInt32(Math.Round(Convert.ToDecimal(customValue.Text), 2));
                             }
                         }
                     }
@@ -189,7 +189,7 @@ namespace ZenveLin.Android.Screens
                 // "day" is chosen it keeps its previous contents, but the spinner is disabled
                 // then.
                 String[] items = new String[] { };
-                reloadFrequentie.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>((param0, param1) =>
+                reloadFrequentie.ItemSelected += (param0, param1) =>
                 {
                     if (reloadFrequentie.SelectedItem.ToString() == (Resources.GetText(Resource.String.day)))
                     {
@@ -240,11 +240,11 @@ namespace ZenveLin.Android.Screens
                             // The saved day is applied only when the chosen frequency is the same
                             // as the saved one, so a weekly day number is never applied to the
                             // monthly list.
-                            reloadDay.SetSelection((int)account.ReloadDay.Value - 1);
+                            reloadDay.SetSelection(account.ReloadDay.Value - 1);
                         }
                     }
-                });
-                reloadValue.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>((param0, param1) =>
+                };
+                reloadValue.ItemSelected += (param0, param1) =>
                 {
                     if (reloadValue.SelectedItem.ToString().ToLower() == Resources.GetText(Resource.String.amount_custom).ToLower())
                     {
@@ -254,7 +254,7 @@ namespace ZenveLin.Android.Screens
                     {
                         customValue.Visibility = ViewStates.Gone;
                     }
-                });
+                };
             }
             else
             {
@@ -325,11 +325,11 @@ namespace ZenveLin.Android.Screens
             // other saved frequency leaves "day" selected.
             if (account.ReloadFrequency == "WEEKLY")
             {
-                reloadFrequentie.SetSelection((int)1);
+                reloadFrequentie.SetSelection(1);
             }
             else if (account.ReloadFrequency == "MONTHLY")
             {
-                reloadFrequentie.SetSelection((int)2);
+                reloadFrequentie.SetSelection(2);
             }
         }
 
@@ -343,7 +343,7 @@ namespace ZenveLin.Android.Screens
             {
                 if (account.ReloadDay != null)
                 {
-                    reloadDay.SetSelection((int)account.ReloadDay.Value - 1);
+                    reloadDay.SetSelection(account.ReloadDay.Value - 1);
                 }
             }
         }
@@ -381,7 +381,7 @@ namespace ZenveLin.Android.Screens
 
                 strList.Add(Resources.GetText(Resource.String.reloadAmountDefault));
 
-                foreach (decimal pack in Products.ToList())
+                foreach (decimal pack in Products)
                 {
                     i++;
                     // The saved amount is stored in cents and compared here in units; the

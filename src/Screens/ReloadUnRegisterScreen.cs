@@ -37,7 +37,7 @@ namespace ZenveLin.Android.Screens
             textViewUnregister.SetText(Html.FromHtml(unregistred), TextView.BufferType.Normal);
             deleteButton = FindViewById<Button>(Resource.Id.Button_delete);
             deleteButton.SetBackgroundResource(Resource.Drawable.buttongreen);
-            (deleteButton as TextView).SetTextColor(new Color(255, 255, 255));
+            deleteButton.SetTextColor(new Color(255, 255, 255));
             deleteButton.Click += (s, ev) =>
             {
                 ShowProgressBar(this);
@@ -85,7 +85,7 @@ namespace ZenveLin.Android.Screens
                 intent.PutExtra("tabName", "reload");
                 this.StartActivity(intent);
             }
-            (progress as Dialog).Hide();
+            progress.Hide();
         }
     }
 }

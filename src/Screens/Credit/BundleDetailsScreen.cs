@@ -33,7 +33,7 @@ namespace ZenveLin.Android.Screens.Credit
             // With no "Id" extra the id falls back to 0, which is still passed to the lookup.
             int bundleId = Intent.GetIntExtra("Id", 0);
 
-            ZenveLin.Business.BL.Bundle theBundle = BundleManager.GetBundle(Convert.ToInt32(bundleId));
+            ZenveLin.Business.BL.Bundle theBundle = BundleManager.GetBundle(bundleId);
 
             // The title and header both use the bundle name, so the lookup must return a bundle
             // before the layout is set.
