@@ -122,16 +122,15 @@ namespace ZenveLin.Android.Screens
                 ValidationResult validateEmail = Validation.IsValidEmailCheck(email.Text, this);
                 ValidationResult validateUsernameEqualsPw = Validation.UsernameEqualsPassword(username.Text, password.Text, this);
 
-                // Despite its name, fail becomes true when the number matches the required
-                // pattern, and the error below is set when it stays false.
-                bool fail = false;
+                // The error below is set when the number does not match the required pattern.
+                bool matchesPattern = false;
                 // The lookahead demands 10 or 11 digits in total, and the number must start with
                 // 324; for example 32412345678 passes, but 0412345678 fails.
                 string matchPattern = @"^(?=\d{10,11}$)324\d{8,9}";
                 Regex r = new Regex(matchPattern);
                 if (r.IsMatch(phonenumber.Text))
                 {
-                    fail = true;
+                    matchesPattern = true;
                 }
 
 
@@ -139,7 +138,7 @@ namespace ZenveLin.Android.Screens
                 // match, then length.
                 if (!validatePhonenumberEmpty.Result)
                     phonenumber.Error = validatePhonenumberEmpty.ErrorMessage;
-                else if (!validatePhonenumber.Result || !fail)
+                else if (!validatePhonenumber.Result || !matchesPattern)
                     phonenumber.Error = this.Resources.GetText(Resource.String.register_error_phonenumber);
                 else
                     phonenumber.Error = null;

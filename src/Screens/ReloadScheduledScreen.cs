@@ -56,7 +56,7 @@ namespace ZenveLin.Android.Screens
                 reloadValue = FindViewById<Spinner>(Resource.Id.reloadValueScheduled);
                 saveButton.SetBackgroundResource(Resource.Drawable.generalButtonLime);
                 saveButton.SetTextColor(new Color(255, 255, 255));
-                saveButton.Click += (param0, param1) =>
+                saveButton.Click += (sender, e) =>
                 {
                     String frequency = reloadFrequentie.SelectedItem.ToString();
                     var pin = FindViewById<EditText>(Resource.Id.pinScheduled);
@@ -189,7 +189,7 @@ namespace ZenveLin.Android.Screens
                 // "day" is chosen it keeps its previous contents, but the spinner is disabled
                 // then.
                 String[] items = new String[] { };
-                reloadFrequentie.ItemSelected += (param0, param1) =>
+                reloadFrequentie.ItemSelected += (sender, e) =>
                 {
                     if (reloadFrequentie.SelectedItem.ToString() == (Resources.GetText(Resource.String.day)))
                     {
@@ -244,7 +244,7 @@ namespace ZenveLin.Android.Screens
                         }
                     }
                 };
-                reloadValue.ItemSelected += (param0, param1) =>
+                reloadValue.ItemSelected += (sender, e) =>
                 {
                     if (reloadValue.SelectedItem.ToString().ToLower() == Resources.GetText(Resource.String.amount_custom).ToLower())
                     {
@@ -267,7 +267,7 @@ namespace ZenveLin.Android.Screens
                 var backButton = FindViewById<TextView>(Resource.Id.backButton);
                 backButton.SetBackgroundResource(Resource.Drawable.generalButtonLime);
                 backButton.SetTextColor(new Color(255, 255, 255));
-                backButton.Click += (param0, param1) =>
+                backButton.Click += (sender, e) =>
                 {
                     Intent intent = new Intent(this, typeof(ReloadRegisterScreen));
                     StartActivity(intent);

@@ -29,8 +29,8 @@ namespace ZenveLin.Android.Screens.Reload
 			base.OnCreate(bundle);
 			// The "Id" extra is the clicked row position in the usage list. It is used as the
 			// index into the usage history. When it is missing, record 0 is shown.
-			int intent = Intent.GetIntExtra("Id", 0);
-			WebUsage history = UsageManager.GetHistoryRecord(intent);
+			int position = Intent.GetIntExtra("Id", 0);
+			WebUsage history = UsageManager.GetHistoryRecord(position);
 			
 			
 			
@@ -42,8 +42,8 @@ namespace ZenveLin.Android.Screens.Reload
 
 		protected override void PopulateTable ()
 		{
-			int intent = Intent.GetIntExtra("Id", 0);
-			WebUsage history = UsageManager.GetHistoryRecord(intent);
+			int position = Intent.GetIntExtra("Id", 0);
+			WebUsage history = UsageManager.GetHistoryRecord(position);
 			
 			string trafficType = history.TrafficType.ToString();
 			// tData traffic is shown with the label "Data". Every other type uses its enum name in

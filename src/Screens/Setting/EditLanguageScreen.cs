@@ -148,7 +148,7 @@ namespace ZenveLin.Android.Screens.Setting
 		
 		protected void Success(Response result)
         {
-			string error = "";
+			string message = "";
 			
 			
 			
@@ -163,12 +163,12 @@ namespace ZenveLin.Android.Screens.Setting
 				global::Android.Util.DisplayMetrics metrics = Resources.DisplayMetrics;
 				Resources.UpdateConfiguration(conf, metrics);
 				
-				error = Resources.GetText(Resource.String.languageSuccess);
+				message = Resources.GetText(Resource.String.languageSuccess);
 				Intent settingsIntent = new Intent(this, typeof(TabBar));
 				// ClearTop drops the screens above the tab bar, so they are rebuilt with the new
 				// resources instead of keeping their old-language text.
 				settingsIntent.AddFlags(global::Android.Content.ActivityFlags.ClearTop);
-				ShowToast(error, false, this);
+				ShowToast(message, false, this);
 				base.StartActivity(settingsIntent);
 			}else{
 				ShowToast(result.ErrorMessage, true, this);	

@@ -139,10 +139,10 @@ namespace ZenveLin.Android.Screens.Setting
 		protected void Success(ZenveLin.Business.AdministrationService.Response result)
         {
 
-			string error = "";
+			string message = "";
 			if (result.ErrorCode == 0) {
-				error = Resources.GetText(Resource.String.passwordUpdated);
-				ShowToast(error, false, this);
+				message = Resources.GetText(Resource.String.passwordUpdated);
+				ShowToast(message, false, this);
 			}else{
 				ShowToast(result.ErrorMessage, true, this);	
 			}

@@ -31,7 +31,7 @@ namespace ZenveLin.Android.Screens.Setting
 
 			// The "Id" extra picks the field to edit: 3 is email, 4 is name, 5 is street, 6 is
 			// zipcode and 7 is city. For any other value, OK only closes the progress dialog.
-			int intent = Intent.GetIntExtra("Id", 0);
+			int fieldId = Intent.GetIntExtra("Id", 0);
 
 			// The user's current values are captured once here. The service call resends all five
 			// of them, with just the edited one replaced.
@@ -46,7 +46,7 @@ namespace ZenveLin.Android.Screens.Setting
 			EditText content = FindViewById<EditText>(Resource.Id.editUserInfoValue );
 			TextView title = FindViewById<TextView>(Resource.Id.editUserInfoHeader);
 
-			switch(intent) {
+			switch(fieldId) {
 				case 3: 
 					title.Text = Resources.GetText(Resource.String.email);
 					content.Text = email;
@@ -77,7 +77,7 @@ namespace ZenveLin.Android.Screens.Setting
 				// itself, or it stays on screen.
 				ShowProgressBar(this);
 
-				switch(intent) {
+				switch(fieldId) {
 					case 3: 
 						ValidationResult resultNotEmpty1 = Validation.NotEmptyCheck(content.Text, this);
 						// Email must be non-empty and at most 50 characters. Name and street allow
