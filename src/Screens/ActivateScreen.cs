@@ -35,7 +35,7 @@ namespace ZenveLin.Android.Screens
 
             activateButton = FindViewById<Button>(Resource.Id.Button_activationcode);
             activateButton.SetBackgroundResource(Resource.Drawable.buttongreen);
-            activateButton.SetTextColor(new Color(255, 255, 255));
+            activateButton.SetTextColor(Color.White);
             activationCode = FindViewById<TextView>(Resource.Id.Activationcode_input);
             switchButton = FindViewById<Button>(Resource.Id.Button_activatewith);
             switchButton.SetBackgroundResource(Resource.Drawable.buttonemtpy);

@@ -29,7 +29,7 @@ namespace ZenveLin.Android.Screens
 
             button = FindViewById<Button>(Resource.Id.Button_ForgotPassword);
             button.SetBackgroundResource(Resource.Drawable.buttongreen);
-            button.SetTextColor(new Color(255, 255, 255));
+            button.SetTextColor(Color.White);
             username = FindViewById<TextView>(Resource.Id.Password);
 
             button.Click += (s,ev) =>

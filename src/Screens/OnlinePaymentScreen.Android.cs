@@ -147,7 +147,7 @@ namespace ZenveLin.Android.Screens
             layout.Visibility = ViewStates.Gone;
             submitOrder = FindViewById<Button>(Resource.Id.submitOrder);
             submitOrder.SetBackgroundResource(Resource.Drawable.orange_button_selector);
-            submitOrder.SetTextColor(new Color(255, 255, 255));
+            submitOrder.SetTextColor(Color.White);
             customProgress = new ProgressDialog(this);
             customProgress.SetTitle(Resources.GetText(Resource.String.textLoading));
             customProgress.SetMessage(Resources.GetText(Resource.String.textLoading));

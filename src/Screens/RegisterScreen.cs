@@ -36,7 +36,7 @@ namespace ZenveLin.Android.Screens
 
             Button button = FindViewById<Button>(Resource.Id.Button_Register);
             button.SetBackgroundResource(Resource.Drawable.buttongreen);
-            button.SetTextColor(new Color(255, 255, 255));
+            button.SetTextColor(Color.White);
 
             phonenumber = FindViewById<EditText>(Resource.Id.PhoneNumber);
             email = FindViewById<EditText>(Resource.Id.Email);

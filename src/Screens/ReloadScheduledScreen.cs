@@ -55,7 +55,7 @@ namespace ZenveLin.Android.Screens
                 }
                 reloadValue = FindViewById<Spinner>(Resource.Id.reloadValueScheduled);
                 saveButton.SetBackgroundResource(Resource.Drawable.generalButtonLime);
-                saveButton.SetTextColor(new Color(255, 255, 255));
+                saveButton.SetTextColor(Color.White);
                 saveButton.Click += (sender, e) =>
                 {
                     String frequency = reloadFrequentie.SelectedItem.ToString();
@@ -266,7 +266,7 @@ namespace ZenveLin.Android.Screens
                 text.SetText(Html.FromHtml(schedulednotavailabletext.Split('<')[0]), TextView.BufferType.Normal);
                 var backButton = FindViewById<TextView>(Resource.Id.backButton);
                 backButton.SetBackgroundResource(Resource.Drawable.generalButtonLime);
-                backButton.SetTextColor(new Color(255, 255, 255));
+                backButton.SetTextColor(Color.White);
                 backButton.Click += (sender, e) =>
                 {
                     Intent intent = new Intent(this, typeof(ReloadRegisterScreen));

@@ -37,7 +37,7 @@ namespace ZenveLin.Android.Screens
             textViewUnregister.SetText(Html.FromHtml(unregistred), TextView.BufferType.Normal);
             deleteButton = FindViewById<Button>(Resource.Id.Button_delete);
             deleteButton.SetBackgroundResource(Resource.Drawable.buttongreen);
-            deleteButton.SetTextColor(new Color(255, 255, 255));
+            deleteButton.SetTextColor(Color.White);
             deleteButton.Click += (s, ev) =>
             {
                 ShowProgressBar(this);

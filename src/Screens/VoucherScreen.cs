@@ -33,7 +33,7 @@ namespace ZenveLin.Android.Screens
             //Set bg gray for the button 
             submitOrder.SetBackgroundResource(Resource.Drawable.selector_button);
             // White text on the gray selector background.
-            submitOrder.SetTextColor(new Color(255, 255, 255));
+            submitOrder.SetTextColor(Color.White);
 
             // Each click starts a new redeem request; the progress dialog is the only sign that
             // one is already running.

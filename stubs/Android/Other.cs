@@ -126,6 +126,7 @@ namespace Android.Graphics
         public Color(int r, int g, int b) { }
 
         public static Color White => new Color(255, 255, 255);
+        public static Color Black => new Color(0, 0, 0);
     }
 
     public class Typeface : Java.Lang.Object

@@ -51,7 +51,7 @@ namespace ZenveLin.Android.Screens.Credit
             {
                 TextView label = new TextView(this);
                 label.Text = line.TrafficType.ToUpper();
-                label.SetTextColor(new Color(0, 0, 0));
+                label.SetTextColor(Color.Black);
                 label.SetTypeface(Typeface.DefaultBold, TypefaceStyle.Normal);
 
                 ProgressBar pbTest = new ProgressBar(this, null, global::Android.Resource.Attribute.ProgressBarStyleHorizontal)
@@ -74,7 +74,7 @@ namespace ZenveLin.Android.Screens.Credit
                 previewInfo.Text = line.Description + " " + this.Resources.GetText(Resource.String.bundle_valid).ToLower() + " " + line.ValidUntil.ToString("dd/MM/yyyy");
                 previewInfo.SetPadding(0, 0, 0, 15);
                 previewInfo.Gravity = GravityFlags.Right;
-                previewInfo.SetTextColor(new Color(0, 0, 0));
+                previewInfo.SetTextColor(Color.Black);
 
                 layout.AddView(label);
                 layout.AddView(pbTest);

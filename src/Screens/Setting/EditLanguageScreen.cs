@@ -38,7 +38,7 @@ namespace ZenveLin.Android.Screens.Setting
 			//Button
 			Button OkBtn = FindViewById<Button>(Resource.Id.okLanguageBtn);
 			OkBtn.SetBackgroundResource(Resource.Drawable.button_login);
-			OkBtn.SetTextColor(new Color(255, 255, 255));
+			OkBtn.SetTextColor(Color.White);
 
 			//AddItemsToSpinner, once the languages are loaded off the UI thread
 			ShowProgressBar(this);

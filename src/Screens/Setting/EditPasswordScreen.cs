@@ -32,7 +32,7 @@ namespace ZenveLin.Android.Screens.Setting
 			//Button
 			Button OkBtn = FindViewById<Button>(Resource.Id.okEditPasswordBtn);
 			OkBtn.SetBackgroundResource(Resource.Drawable.button_login);
-			OkBtn.SetTextColor(new Color(255, 255, 255));
+			OkBtn.SetTextColor(Color.White);
 			
 			//Button click events
 			OkBtn.Click += (object sender, EventArgs e) => {

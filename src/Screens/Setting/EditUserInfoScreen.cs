@@ -26,7 +26,7 @@ namespace ZenveLin.Android.Screens.Setting
 
 			Button OkBtn = FindViewById<Button>(Resource.Id.okEditUserInfoBtn);
 			OkBtn.SetBackgroundResource(Resource.Drawable.button_login);
-			OkBtn.SetTextColor(new Color(255, 255, 255));
+			OkBtn.SetTextColor(Color.White);
 
 
 			// The "Id" extra picks the field to edit: 3 is email, 4 is name, 5 is street, 6 is
